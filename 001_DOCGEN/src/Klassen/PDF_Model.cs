@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using Syncfusion.DocIO.DLS;
+using Syncfusion.Pdf;
+using Syncfusion.DocToPDFConverter;
+
+namespace DOCGEN.Klassen
+{
+    public class SyncFPDF
+    {
+
+
+
+
+        public SyncFPDF()
+        {
+
+            
+        }
+    }
+
+    public class SyncFPowerPoint
+    {
+        public bool create_nativ(String property, String value, String base64, String originalfile, String destfile)
+        {
+
+            FileStream copyfilestream = new FileStream(originalfile, FileMode.Open, FileAccess.Read);
+
+            Syncfusion.Presentation.IPresentation pres = Syncfusion.Presentation.Presentation.Open(originalfile);
+
+            try
+            {
+                // The property is added and then given its value. If the add fails, the catch adds
+                // it again, so a failure there escapes the method.
+                pres.CustomDocumentProperties.Add(property);
+                pres.CustomDocumentProperties[property].Value = value;
+            }
+            catch
+            {
+                pres.CustomDocumentProperties.Add(property);
+                pres.CustomDocumentProperties[property].Value = value;
+            }
+
+            copyfilestream.Close();
+            copyfilestream.Dispose();
+
+            // The source file is only read and the result is saved to destfile, so originalfile is
+            // left as it was.
+            pres.Save(destfile);
+
+            return true;
+
+
+        }
+    }
+
+
+
+
+
+
+}
