@@ -93,17 +93,20 @@ namespace DOCGEN
 
         public string Barcodetest(string dokumentid)
         {
-
-
-
-            return "";
+            Barcode barcode = new Barcode();
+            using (System.Drawing.Image image = barcode.Encode(TYPE.CODE128, dokumentid, 300, 100))
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return Convert.ToBase64String(stream.ToArray());
+            }
         }
 
 
 
         public string generate_pdf(string dokumentid)
         {
-            return "";
+            return new DocGet(connectionstring).GetDocAsFinalPDF(dokumentid).dokument;
         }
 
 

@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 using Syncfusion.Presentation;
 using Syncfusion.XlsIO;
+using Syncfusion.ExcelToPdfConverter;
 
 namespace DOCGEN
 {
@@ -145,12 +146,13 @@ namespace DOCGEN
             doc_doc_base64 = GetDoc(Docid);
             try
             {
-                // Only the first letter of the stored type counts, so both "D" and "DOCX" mean
-                // Word. An empty type makes Substring throw, and the catch then returns the
-                // document unchanged.
+                // Only the first letter of the stored type counts, so "D", "DOCX" and the "W" of
+                // Get_FileType mean Word. An empty type makes Substring throw, and the catch then
+                // returns the document unchanged.
                 switch (doc_doc_base64.doktype.ToUpper().Substring(0, 1))
                 {
 
+                    case "W":
                     case "D": //Word
                         doc_doc_base64.dokument = Convert_Word_To_PDF(doc_doc_base64.dokument.ToString(), pdfparameters);
                         doc_doc_base64.extension = "pdf";
@@ -191,8 +193,7 @@ namespace DOCGEN
 
 
 
-            // Documents stored without a type are typed from their content, and Get_FileType gives
-            // "W" for Word where the switch above expects "D".
+            // Documents stored without a type are typed from their content: W, X or P.
             if (dok.doktype == "")
                 dok.doktype = Get_FileType(dok.dokument);
 
@@ -397,7 +398,8 @@ namespace DOCGEN
 
             if (!laufnummer_aktiv)
             {
-                docx[0] = docs[0];
+                // No split: the document with its Funktion 1 changes is converted alone.
+                docx = new WordDocument[] { doc };
             }
             else
             {
@@ -456,7 +458,9 @@ namespace DOCGEN
                         }
                     }
                 }
+            }
 
+            {
                 //Mergen
 
                 PdfDocument docpdf = new PdfDocument();
@@ -507,20 +511,25 @@ namespace DOCGEN
 
 
                 return Convert.ToBase64String(bytes);
-
-
             }
-
-
-
-
-            return "";
             #endregion
         }
 
         public String Convert_Excel_To_PDF(string document)
         {
-            return "";
+            using (ExcelEngine excelEngine = new ExcelEngine())
+            {
+                IWorkbook workbook = excelEngine.Excel.Workbooks.Open(new MemoryStream(Convert.FromBase64String(document)));
+                ExcelToPdfConverter converter = new ExcelToPdfConverter(workbook);
+
+                using (PdfDocument pdfDocument = converter.Convert())
+                using (MemoryStream streamer = new MemoryStream())
+                {
+                    pdfDocument.Save(streamer);
+                    workbook.Close();
+                    return Convert.ToBase64String(streamer.ToArray());
+                }
+            }
         }
 
         #region Funktionen_zum_Testen

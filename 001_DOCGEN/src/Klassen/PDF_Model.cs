@@ -30,14 +30,13 @@ namespace DOCGEN.Klassen
 
             try
             {
-                // The property is added and then given its value. If the add fails, the catch adds
-                // it again, so a failure there escapes the method.
+                // The property is added and then given its value. If the add fails because the
+                // property is there already, the catch gives the existing property the value.
                 pres.CustomDocumentProperties.Add(property);
                 pres.CustomDocumentProperties[property].Value = value;
             }
             catch
             {
-                pres.CustomDocumentProperties.Add(property);
                 pres.CustomDocumentProperties[property].Value = value;
             }
 

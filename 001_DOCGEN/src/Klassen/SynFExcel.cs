@@ -7,8 +7,6 @@ using System.Collections.Generic;
 
 using Syncfusion.XlsIO;
 using Syncfusion.Pdf;
-using Syncfusion.Pdf.Tables;
-using Syncfusion.Pdf.Graphics;
 
 
 namespace DOCGEN.Klassen
