@@ -87,18 +87,46 @@ namespace Syncfusion.DocIO.DLS
             return count;
         }
 
-        /// <summary>Each DOCPROPERTY field shows the value of its custom document property.</summary>
+        /// <summary>
+        /// Each DOCPROPERTY field, simple or complex, shows the value of its custom document property.
+        /// </summary>
         public void UpdateDocumentFields()
         {
-            foreach (SimpleField field in package.MainDocumentPart.Document.Body.Descendants<SimpleField>())
+            Body body = package.MainDocumentPart.Document.Body;
+            foreach (SimpleField field in body.Descendants<SimpleField>())
             {
-                Match m = Regex.Match(field.Instruction?.Value ?? "", @"^\s*DOCPROPERTY\s+""?([^""\s]+)");
-                string value = m.Success ? CustomDocumentProperties.Get(m.Groups[1].Value) : null;
+                string value = PropertyValue(field.Instruction?.Value);
                 if (value == null)
                     continue;
                 field.RemoveAllChildren<Run>();
                 field.AppendChild(new Run(new Text(value) { Space = SpaceProcessingModeValues.Preserve }));
             }
+            foreach (FieldCode code in body.Descendants<FieldCode>().ToList())
+            {
+                string value = PropertyValue(code.Text);
+                bool result = false;
+                // The result runs stand between the separate and the end field character.
+                foreach (Run run in code.Ancestors<Run>().First().ElementsAfter().OfType<Run>().ToList())
+                {
+                    FieldCharValues? type = run.GetFirstChild<FieldChar>()?.FieldCharType?.Value;
+                    if (value == null || type == FieldCharValues.End)
+                        break;
+                    if (result)
+                        foreach (Text text in run.Elements<Text>())
+                        {
+                            text.Text = value;
+                            text.Space = SpaceProcessingModeValues.Preserve;
+                            value = "";
+                        }
+                    result = result || type == FieldCharValues.Separate;
+                }
+            }
+        }
+
+        string PropertyValue(string instruction)
+        {
+            Match m = Regex.Match(instruction ?? "", @"^\s*DOCPROPERTY\s+""?([^""\s]+)");
+            return m.Success ? CustomDocumentProperties.Get(m.Groups[1].Value) : null;
         }
 
         /// <summary>The text of each section, a paragraph to a line.</summary>
