@@ -48,7 +48,7 @@ namespace Syncfusion
         }
 
         /// <summary>Makes the property when it is missing.</summary>
-        public DocumentProperty this[string name] => Find(name) == null ? Add(name) : new DocumentProperty(Find(name));
+        public DocumentProperty this[string name] => Find(name) is CustomDocumentProperty property ? new DocumentProperty(property) : Add(name);
 
         public void Remove(string name) => Find(name)?.Remove();
 
