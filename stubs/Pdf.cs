@@ -71,6 +71,8 @@ namespace Syncfusion.Pdf
                 Save(stream);
         }
 
+        public void Close(bool completely) => Parts.Clear();
+
         public void Dispose()
         {
         }
@@ -85,6 +87,11 @@ namespace Syncfusion.Pdf.Parsing
         public PdfLoadedDocument(byte[] file)
         {
             UglyToad.PdfPig.PdfDocument.Open(file).Dispose();
+        }
+
+        /// <summary>Nothing is held open, so there is nothing to release.</summary>
+        public void Close(bool completely)
+        {
         }
     }
 }

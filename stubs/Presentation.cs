@@ -1,11 +1,12 @@
 // Stand-in for Syncfusion.Presentation: a presentation is a .pptx opened through
 // DocumentFormat.OpenXml.
+using System;
 using System.IO;
 using DocumentFormat.OpenXml.Packaging;
 
 namespace Syncfusion.Presentation
 {
-    public interface IPresentation
+    public interface IPresentation : IDisposable
     {
         CustomDocumentProperties CustomDocumentProperties { get; }
         void Save(string fileName);
@@ -24,5 +25,7 @@ namespace Syncfusion.Presentation
         public CustomDocumentProperties CustomDocumentProperties => new CustomDocumentProperties(package);
 
         public void Save(string fileName) => package.Clone(fileName).Dispose();
+
+        public void Dispose() => package.Dispose();
     }
 }

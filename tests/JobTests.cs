@@ -80,6 +80,18 @@ namespace DOCGEN.Tests
             Assert.Contains("Exemplar: Original", pages[1]);
             Assert.Contains("Teil zwei für Müller", pages[2]);
             Assert.Contains("Exemplar: Kopie", pages[2]);
+
+            // Copies named out of order or with a gap still give the parts that they name.
+            foreach (int[] kopien in new[] { new[] { 2, 1 }, new[] { 2 } })
+            {
+                string other = Store("brief.docx", "D");
+                Sql("insert into Relaunch_View_PDF_Parameter values (@p0, 1, 2, 0, null, null, '1', 0, 0)", int.Parse(other));
+                foreach (int kopie in kopien)
+                    Sql("insert into Relaunch_View_PDF_Parameter values (@p0, @p1, 0, 0, null, null, null, @p2, @p2)", int.Parse(other), 10 - kopie, kopie);
+                pages = Pages(new DocGet(Cs).GetDocAsFinalPDF(other).dokument);
+                Assert.Equal(kopien.Length + 1, pages.Length);
+                Assert.Contains("Teil zwei", pages.Last());
+            }
         }
 
         [Fact]

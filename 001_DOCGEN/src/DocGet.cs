@@ -207,7 +207,7 @@ namespace DOCGEN
         {
 
             string returnString = "";
-            using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+            using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
 
                 BinaryReader binaryReader = new BinaryReader(fileStream);
@@ -280,6 +280,7 @@ namespace DOCGEN
             try
             {              
                 ldoc = new PdfLoadedDocument(EncodeExtensions.DecodeBase642ByteArray(b64));
+                ldoc.Close(true);
                 return true;
             }
             catch
@@ -300,7 +301,7 @@ namespace DOCGEN
             #region convert to PDF
             //Open the base64 file(Dokument in EDOKA).
 
-            MemoryStream memstream = new MemoryStream(Convert.FromBase64String(document));
+            using MemoryStream memstream = new MemoryStream(Convert.FromBase64String(document));
 
 
             //Open an existing Word Document
@@ -413,11 +414,10 @@ namespace DOCGEN
 
                 foreach (DataRow row in pdfparameters.Rows)
                 {
-                    // A row only sets a slot when its Kopienummer is higher than any seen so far,
-                    // so with rows numbered 1, 1, 2 only the first row for each copy picks its
-                    // part. Kopienummer must lie in 0 to 2 and dokumentteil in 1 to 2, or the
-                    // array index fails.
-                    if (Convert.ToInt32(row["Kopienummer"]) > max_kopie_anzahl)
+                    // A row only sets a slot that is still empty, so with rows numbered 1, 1, 2
+                    // only the first row for each copy picks its part. Kopienummer must lie in 0
+                    // to 2 and dokumentteil in 1 to 2, or the array index fails.
+                    if (docx[Convert.ToInt32(row["Kopienummer"])] == null)
                     {
                         max_kopie_anzahl = Convert.ToInt32(row["Kopienummer"]);
                         docx[max_kopie_anzahl] = new WordDocument();
@@ -463,11 +463,12 @@ namespace DOCGEN
             {
                 //Mergen
 
-                PdfDocument docpdf = new PdfDocument();
+                // Slots of copies that no row names stay empty and are left out.
+                docx = docx.Where(d => d != null).ToArray();
+
+                using PdfDocument docpdf = new PdfDocument();
                 PdfDocument[] docspdf = new PdfDocument[docx.Length];
 
-                // Every slot is converted, so a Kopienummer that never appears leaves a null slot
-                // for the converter.
                 for (int index = 0; index < docx.Count(); index++)
                 {
                     using (DocToPDFConverter converter = new DocToPDFConverter())
@@ -493,6 +494,7 @@ namespace DOCGEN
                 {
                     streams[index] = new MemoryStream();
                     docspdf[index].Save(streams[index]);
+                    docspdf[index].Close(true);
                 }
 
 
@@ -504,7 +506,8 @@ namespace DOCGEN
                 docpdf.Save(streamer);
 
 
-                docpdf.Save(@"h:\tssettings\edoka\test.pdf");
+                if (Directory.Exists(@"h:\tssettings\edoka"))
+                    docpdf.Save(@"h:\tssettings\edoka\test.pdf");
 
 
                 byte[] bytes = streamer.ToArray();

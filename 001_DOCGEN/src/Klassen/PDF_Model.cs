@@ -24,9 +24,9 @@ namespace DOCGEN.Klassen
         public bool create_nativ(String property, String value, String base64, String originalfile, String destfile)
         {
 
-            FileStream copyfilestream = new FileStream(originalfile, FileMode.Open, FileAccess.Read);
+            using FileStream copyfilestream = new FileStream(originalfile, FileMode.Open, FileAccess.Read);
 
-            Syncfusion.Presentation.IPresentation pres = Syncfusion.Presentation.Presentation.Open(originalfile);
+            using Syncfusion.Presentation.IPresentation pres = Syncfusion.Presentation.Presentation.Open(originalfile);
 
             try
             {

@@ -16,12 +16,12 @@ namespace DOCGEN.Klassen
         public bool create_nativ(String property, String value, String base64, String originalfile, String destfile)
         {
 
-            FileStream copyfilestream = new FileStream(originalfile, FileMode.Open, FileAccess.Read);
+            using FileStream copyfilestream = new FileStream(originalfile, FileMode.Open, FileAccess.Read);
 
-            FileStream filestream = new FileStream(destfile, FileMode.Create);
+            using FileStream filestream = new FileStream(destfile, FileMode.Create);
 
 
-            ExcelEngine excelEngine = new ExcelEngine();
+            using ExcelEngine excelEngine = new ExcelEngine();
             IApplication excelApplication = excelEngine.Excel;
 
             IWorkbook excelWorkbook;
