@@ -10,7 +10,7 @@ apt-get install -y -q mono-devel libgdiplus postgresql cups printer-driver-cups-
 pg_ctlcluster 15 main start || pg_ctlcluster 15 main status
 runuser -u postgres -- psql -q -c "DROP DATABASE IF EXISTS docgen" -c "DROP ROLE IF EXISTS docgen" \
     -c "CREATE ROLE docgen LOGIN PASSWORD 'docgen'" -c "CREATE DATABASE docgen OWNER docgen"
-PGPASSWORD=docgen psql -q -h 127.0.0.1 -U docgen -d docgen -f 001_DOCGEN/src/Database/schema.sql
+PGPASSWORD=docgen psql -q -h 127.0.0.1 -U docgen -d docgen -f DOCGEN/src/Database/schema.sql
 
 # cups-pdf stands in for the printer: a queue named PDF, the default printer.
 lpstat -r | grep -q "is running" || { /usr/sbin/cupsd -f >/dev/null 2>&1 & }
