@@ -60,7 +60,6 @@ namespace DOCGEN
         public DocGen(String Connectionstring)
         {
             connectionstring = Connectionstring;
-            DocData = DocData;
             db.connectionstring = connectionstring;
             Lic();
 

@@ -140,35 +140,35 @@ namespace DOCGEN
 
         public clsdok GetDocAsPDF(String Docid, DataTable pdfparameters = null)
         {
-            clsdok doc_doc_base64;
+            clsdok dok;
 
 
-            doc_doc_base64 = GetDoc(Docid);
+            dok = GetDoc(Docid);
             try
             {
                 // Only the first letter of the stored type counts, so "D", "DOCX" and the "W" of
                 // Get_FileType mean Word. An empty type makes Substring throw, and the catch then
                 // returns the document unchanged.
-                switch (doc_doc_base64.doktype.ToUpper().Substring(0, 1))
+                switch (dok.doktype.ToUpper().Substring(0, 1))
                 {
 
                     case "W":
                     case "D": //Word
-                        doc_doc_base64.dokument = Convert_Word_To_PDF(doc_doc_base64.dokument.ToString(), pdfparameters);
-                        doc_doc_base64.extension = "pdf";
-                        return doc_doc_base64;
+                        dok.dokument = Convert_Word_To_PDF(dok.dokument, pdfparameters);
+                        dok.extension = "pdf";
+                        return dok;
 
                     case "X": //Excel
-                        doc_doc_base64.dokument = Convert_Excel_To_PDF(doc_doc_base64.dokument.ToString());
-                        doc_doc_base64.extension = "pdf";
-                        return doc_doc_base64;
+                        dok.dokument = Convert_Excel_To_PDF(dok.dokument);
+                        dok.extension = "pdf";
+                        return dok;
                     case "P":
                         //Nichts tuen
 
-                        return doc_doc_base64;
+                        return dok;
 
                     default:
-                        return doc_doc_base64;
+                        return dok;
 
 
                 }
@@ -176,7 +176,7 @@ namespace DOCGEN
             }
             catch
             {
-                return doc_doc_base64;
+                return dok;
             }
 
 
@@ -187,8 +187,7 @@ namespace DOCGEN
 
             DB db = new DB(connectionstring);
 
-            clsdok dok = new clsdok("","","");
-            dok = db.GetDocumentAsBase64(Docid);
+            clsdok dok = db.GetDocumentAsBase64(Docid);
 
 
 
@@ -408,7 +407,7 @@ namespace DOCGEN
                 // the Kopienummer rows below.
                 docx[0] = docs[0];
 
-                int max_kopie_anzahl = 0;
+                int kopienummer = 0;
 
                 //Anzahl der Kopien in Array
 
@@ -419,9 +418,8 @@ namespace DOCGEN
                     // to 2 and dokumentteil in 1 to 2, or the array index fails.
                     if (docx[Convert.ToInt32(row["Kopienummer"])] == null)
                     {
-                        max_kopie_anzahl = Convert.ToInt32(row["Kopienummer"]);
-                        docx[max_kopie_anzahl] = new WordDocument();
-                        docx[max_kopie_anzahl] = docs[Convert.ToInt32(row["dokumentteil"]) - 1];
+                        kopienummer = Convert.ToInt32(row["Kopienummer"]);
+                        docx[kopienummer] = docs[Convert.ToInt32(row["dokumentteil"]) - 1];
                     }
                 }
 
@@ -479,7 +477,6 @@ namespace DOCGEN
                         //Settings for conversion
                         converter.Settings.EmbedFonts = true;
 
-                        docspdf[index] = new PdfDocument();
                         docspdf[index] = converter.ConvertToPDF(docx[index]);
                     }
 
@@ -500,7 +497,7 @@ namespace DOCGEN
 
                 // Each per-copy PDF is saved to its own stream first and the streams are merged in
                 // array order, so copy 0 comes first, then copy 1 and 2.
-                PdfDocumentBase.Merge(docpdf, (object[])streams);
+                PdfDocumentBase.Merge(docpdf, streams);
 
                 MemoryStream streamer = new MemoryStream();
                 docpdf.Save(streamer);
