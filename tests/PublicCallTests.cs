@@ -15,8 +15,8 @@ using ZXing;
 
 namespace DOCGEN.Tests
 {
-    /// <summary>One test a job of the library, against PostgreSQL and the cups-pdf printer.</summary>
-    public class JobTests
+    /// <summary>Tests of the public calls of the library, against PostgreSQL and the cups-pdf printer.</summary>
+    public class PublicCallTests
     {
         static readonly string Cs = Environment.GetEnvironmentVariable("DOCGEN_CONNECTIONSTRING")
             ?? "Host=127.0.0.1;Username=docgen;Password=docgen;Database=docgen";
